@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Destroyable : MonoBehaviour
+{
+    public void Destroyit()
+    {
+        Destroy(gameObject); //breaks
+    }
+}

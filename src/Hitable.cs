@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Hitable : MonoBehaviour
+{
+    public void OnDead()
+    {
+        Destroy(gameObject); //dies
+    }
+}

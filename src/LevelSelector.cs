@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LevelSelector : MonoBehaviour
+{
+    public static string lvltag = ""; //prefix of the stored level unlocks
+}
