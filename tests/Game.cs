@@ -26,5 +26,8 @@ public abstract class Game
     }
 
     protected static T Find<T>() where T : class => UnityEngine.Object.FindObjectOfType<T>();
-    protected static GameObject Car => Find<SimpleLand>().gameObject;
+    protected static GameObject Car => GameObject.Find("Car");
+    protected static Rigidbody Body => Car.GetComponent<Rigidbody>();
+    protected static float Speed => Vector3.Dot(Body.velocity, Car.transform.forward);
+    protected static SimpleLand.Wheel[] Wheels => Car.GetComponent<SimpleLand>().wheels;
 }

@@ -42,6 +42,8 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
+        public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+
         void Attach(Component c)
         {
             c.gameObject = this;
