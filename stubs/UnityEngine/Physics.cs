@@ -50,7 +50,8 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public float mass = 1, drag, angularDrag = 0.05f;
+        public float mass = 1, drag;
+        const float angularDrag = 0.05f;
         public Vector3 velocity, angularVelocity, centerOfMass;
         public bool isKinematic;
         Vector3 force, torque, spin;
@@ -102,7 +103,8 @@ namespace UnityEngine
 
     public class WheelCollider : Collider
     {
-        public float radius = 0.35f, suspensionDistance = 0.1f, steerAngle, motorTorque, brakeTorque;
+        public float steerAngle, motorTorque, brakeTorque;
+        const float radius = 0.35f, suspensionDistance = 0.1f;
         public float rpm { get; private set; }
         public bool isGrounded { get; private set; }
         WheelHit hit;
