@@ -100,8 +100,9 @@ public static class Scene
         var hud = Make("HUD", null, 0, 0, 0);
         hud.AddComponent<GameGUI>();
         Make("speed", hud.transform, 0, 0, 0).AddComponent<Text>();
-        Make("CharPanel", Make("Navigation", hud.transform, 0, 0, 0).transform, 0, 0, 0);
-        hud.transform.Find("Navigation").gameObject.AddComponent<NavigationManager>();
+        var navigation = Make("Navigation", hud.transform, 0, 0, 0);
+        navigation.AddComponent<NavigationManager>();
+        Make("CharPanel", navigation.transform, 0, 0, 0);
         var progress = Make("ProgressSlider", hud.transform, 0, 0, 0).AddComponent<ProgressSlider>();
         progress.slider = Make("Bar", progress.transform, 0, 0, 0).AddComponent<Slider>();
         progress.text = Make("Label", progress.transform, 0, 0, 0).AddComponent<Text>();

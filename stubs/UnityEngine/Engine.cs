@@ -80,7 +80,7 @@ namespace UnityEngine
         }
 
         static IEnumerable<MonoBehaviour> Live() =>
-            objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>().ToArray()).Where(b => b.enabled && !b.destroyed && b.gameObject.activeInHierarchy);
+            objects.ToArray().SelectMany(g => g.components.OfType<MonoBehaviour>().ToArray()).Where(b => b.enabled && !b.destroyed && b.gameObject.activeInHierarchy);
         static void Each(string message)
         {
             foreach (var b in Live()) Send(b, message);
@@ -88,7 +88,7 @@ namespace UnityEngine
 
         internal static void Resume(Coroutine c)
         {
-            if (c.done || !c.routine.MoveNext())
+            if (!c.routine.MoveNext())
             {
                 c.done = true;
                 return;

@@ -117,11 +117,12 @@ namespace UnityEngine
         // forward by motor and brake, and grips sideways, as far as the wheel's load allows.
         internal void Step(Rigidbody body, int wheels, float dt)
         {
-            var up = body.transform.up;
-            isGrounded = Physics.Cast(Centre, -up, out var ground, radius + suspensionDistance, c => !c.isTrigger && c.body != body);
+            Vector3 up = body.transform.up, centre = Centre, com = body.worldCenterOfMass;
+            isGrounded = Physics.Cast(centre, -up, out var ground, radius + suspensionDistance, c => !c.isTrigger && c.body != body);
             drop = isGrounded ? Mathf.Max(0, ground.distance - radius) : suspensionDistance;
-            Vector3 fwd = Steered * Vector3.forward, side = Steered * Vector3.right;
-            var v = body.velocity + Vector3.Cross(body.angularVelocity, Centre - body.worldCenterOfMass);
+            var steered = Steered;
+            Vector3 fwd = steered * Vector3.forward, side = steered * Vector3.right;
+            var v = body.velocity + Vector3.Cross(body.angularVelocity, centre - com);
             float along = Vector3.Dot(v, fwd), sideways = Vector3.Dot(v, side);
             rpm = along / (2 * (float)Math.PI * radius) * 60;
             spin += rpm * 6 * dt;
@@ -130,7 +131,7 @@ namespace UnityEngine
             float share = body.mass / wheels, load = share * 9.81f;
             var push = motorTorque / radius - Mathf.Sign(along) * Mathf.Min(brakeTorque / radius, share * Mathf.Abs(along) / dt);
             var grip = -sideways * share / dt * 0.5f;
-            var at = Centre + up * Vector3.Dot(body.worldCenterOfMass - Centre, up);
+            var at = centre + up * Vector3.Dot(com - centre, up);
             body.AddForceAtPosition(fwd * Mathf.Clamp(push, -load, load) + side * Mathf.Clamp(grip, -load, load), at);
             hit = new WheelHit { point = ground.point, normal = ground.normal, force = load, sidewaysSlip = sideways / Mathf.Max(v.magnitude, 1) };
         }
@@ -224,24 +225,19 @@ namespace UnityEngine
             {
                 var wheels = b.GetComponentsInChildren<WheelCollider>();
                 foreach (var w in wheels) w.Step(b, wheels.Length, dt);
-                Bottom(b, out var before, out _, out _);
+                b.GetComponent<BoxCollider>().Bounds(out var before, out _);
                 b.Integrate(dt);
-                Rest(b, before);
+                Rest(b, before.y);
             }
             Contacts();
-        }
-
-        static void Bottom(Rigidbody b, out float bottom, out Vector3 min, out Vector3 max)
-        {
-            b.GetComponent<BoxCollider>().Bounds(out min, out max);
-            bottom = min.y;
         }
 
         // A body moving down stops on top of a solid collider that it came down onto.
         static void Rest(Rigidbody b, float before)
         {
             if (b.velocity.y > 0) return;
-            Bottom(b, out var bottom, out var min, out var max);
+            b.GetComponent<BoxCollider>().Bounds(out var min, out var max);
+            var bottom = min.y;
             foreach (var c in Active().Where(c => !c.isTrigger && c.body != b))
             {
                 c.Bounds(out var cmin, out var cmax);
