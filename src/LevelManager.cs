@@ -100,7 +100,10 @@ public class LevelManager : MonoBehaviour {
     {
         if (!instance.done)
         {
-            AdHandler.ins.adad();
+            if (AdHandler.ins)
+            {
+                AdHandler.ins.adad();
+            }
             instance.Failed.SetActive(true);
             instance.done = true;
         }

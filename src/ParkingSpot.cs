@@ -54,5 +54,6 @@ public class ParkingSpot : MonoBehaviour {
         if (other.tag != "Vehicle") return;
         // Leaving stops progress, and re-entering restarts the wait from zero.
         isparking = false;
+        ProgressSlider.defslider.gameObject.SetActive(false);
     }
 }

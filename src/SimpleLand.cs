@@ -152,7 +152,7 @@ public class SimpleLand : MonoBehaviour
 
         if (nitro && nitro.nitro)
         {
-            rigidbody.AddTorque(transform.up * CrossInput.horizontal, ForceMode.Acceleration); //rotate the car if nitro is active and steering
+            rigidbody.AddTorque(transform.up * (input ? input.horizontal : CrossInput.horizontal), ForceMode.Acceleration); //rotate the car if nitro is active and steering
         }
 
         Stabilize();
@@ -171,7 +171,7 @@ public class SimpleLand : MonoBehaviour
 
             // The target up vector leans sideways by at most 0.5, scaled by |speed| / 100 and
             // steering. At 30 km/h with full steer the lean is 0.3.
-            var u2 = Vector3.up + transform.right * Mathf.Min(0.5f, Mathf.Abs(speed) / 100) * CrossInput.horizontal; //up vector - create when steering why? to have drift anim effect
+            var u2 = Vector3.up + transform.right * Mathf.Min(0.5f, Mathf.Abs(speed) / 100) * (input ? input.horizontal : CrossInput.horizontal); //up vector - create when steering why? to have drift anim effect
             upup = Vector3.Lerp(upup, u2, Time.deltaTime * 2);
 
             var diff = upup - transform.up; //difference vector
@@ -193,9 +193,9 @@ public class SimpleLand : MonoBehaviour
             gfor = cpoint;
 
 
-            // Scaling by mass makes the response independent of vehicle mass. This needs com
-            // assigned whenever stabilize is on.
-            rigidbody.AddForceAtPosition(cpoint * rigidbody.mass * forr, transform.TransformPoint(com.localPosition + Vector3.up * 0.1f)); //add the force at com
+            // Scaling by mass makes the response independent of vehicle mass. Without com the
+            // body's own center of mass is used.
+            rigidbody.AddForceAtPosition(cpoint * rigidbody.mass * forr, transform.TransformPoint((com ? com.localPosition : rigidbody.centerOfMass) + Vector3.up * 0.1f)); //add the force at com
         }
     }
     //debug draw
@@ -244,6 +244,7 @@ public class SimpleLand : MonoBehaviour
 
         if (w.axle)
         {
+            w.collider.GetGroundHit(out hit);
         }
         else
         {
@@ -376,7 +377,7 @@ public class SimpleLand : MonoBehaviour
             else
             {
                 // This mirrors the case above: forward input while rolling backward brakes first.
-                if (w.collider.rpm < -50)
+                if (w.collider.rpm < -50 && thro > 0)
                 {
                     w.collider.brakeTorque = thro * Torque * 100;
                 }

@@ -29,6 +29,8 @@ public class CarTests : Game
         Do("run 150");
         Assert.True(Speed < -1);
         Assert.StartsWith("-", Car.GetComponent<SimpleLand>().GetSpeed().ToString());
+        Do("axis Vertical 0", "run 1");
+        Assert.Equal(100, Wheels[3].collider.brakeTorque);
     }
 
     [Fact]
@@ -81,6 +83,11 @@ public class CarTests : Game
     {
         Car.transform.position = new Vector3(0, 5, 0);
         Car.transform.eulerAngles = new Vector3(0, 0, 30);
+        Do("run 5");
+        Assert.True(Body.angularVelocity.z < -0.01f);
+
+        Car.GetComponent<SimpleLand>().com = null;
+        Body.angularVelocity = Vector3.zero;
         Do("run 5");
         Assert.True(Body.angularVelocity.z < -0.01f);
 

@@ -58,6 +58,11 @@ public class LevelTests : Game
         Assert.DoesNotContain("Complete", screen);
         Assert.Equal(1, Find<AdHandler>().shown);
         Assert.Equal(0, PlayerPrefs.GetInt("lvl2"));
+
+        Do("tap restartlevel", "run 1");
+        AdHandler.ins = null;
+        LevelManager.LevelFailed();
+        Assert.Contains("  Failed", Do("show"));
     }
 
     [Fact]
