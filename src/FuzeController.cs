@@ -3,7 +3,7 @@ using System.Collections;
 
 public class FuzeController : MonoBehaviour {
 
-	Weapon[] weapones;
+	Weapon[] weapons;
 
 	int currfuze;
 
@@ -15,7 +15,7 @@ public class FuzeController : MonoBehaviour {
 	int layermask;
 
 	void Awake () {
-		weapones = gameObject.GetComponentsInChildren<Weapon>();
+		weapons = gameObject.GetComponentsInChildren<Weapon>();
 		GameGUI.RegisterP("firefuze",Fire);
 		layermask =  1 << LayerMask.NameToLayer("Bot");
 	}
@@ -28,7 +28,7 @@ public class FuzeController : MonoBehaviour {
 		// target.
 		set{
 			_target = value;
-			foreach(Weapon w in weapones){
+			foreach(Weapon w in weapons){
 				if(w && _target){
 					w.target = _target.gameObject;
 				}
@@ -78,26 +78,26 @@ public class FuzeController : MonoBehaviour {
 	public void Fire(object[] o){
 		// Wraps the index and re-collects weapons when the slot holds a destroyed one.
 		while(true){
-			if(weapones.Length == 0){
+			if(weapons.Length == 0){
 				return;
 			}
 			
-			if(weapones.Length <= currfuze){
+			if(weapons.Length <= currfuze){
 				currfuze = 0;
 			}
-			if(weapones[currfuze] == null){
-				weapones = gameObject.GetComponentsInChildren<Weapon>();
+			if(weapons[currfuze] == null){
+				weapons = gameObject.GetComponentsInChildren<Weapon>();
 			}else{
 				break;
 			}
 		}
-		weapones[currfuze].Fire();
+		weapons[currfuze].Fire();
 		currfuze++;
 	}
 	
 	IEnumerator CheckTarget(){
 		yield return new WaitForSeconds(0.3f);
-		foreach(Weapon w in weapones){
+		foreach(Weapon w in weapons){
 			
 		}
 		StartCoroutine (CheckTarget());

@@ -54,7 +54,7 @@ public class GCam : MonoBehaviour
     /// and after the last one it wraps back to follow and restores the camera's local pose. With no
     /// fixed points, entering fix drops straight back to follow.
     /// </summary>
-    void SwitchCamera(object[] A)
+    void SwitchCamera(object[] o)
     {
         if (tarsettings)
         {
@@ -118,7 +118,7 @@ public class GCam : MonoBehaviour
         if (FindObjectOfType<WaterLevel>())
         {
             // Height floor for the rig; it stays at -10 when the scene has no WaterLevel.
-            val = FindObjectOfType<WaterLevel>().level;
+            waterHeight = FindObjectOfType<WaterLevel>().level;
         }
         offs.localPosition = tarsettings.follow;
         GameManager.PlayerChanged += PlayerChanged;
@@ -148,7 +148,7 @@ public class GCam : MonoBehaviour
     {
     }
     public Vector3 StartOffset = new Vector3(10,10,20);
-    float val = -10;
+    float waterHeight = -10;
 
     Vector3 curr = Vector3.zero;
 
@@ -292,9 +292,9 @@ public class GCam : MonoBehaviour
         if(!followunderwater)
         {
                     curr = transform.position;
-            if ((curr.y < val))
+            if (curr.y < waterHeight)
             {
-                curr.y = val;
+                curr.y = waterHeight;
             }
             transform.position = curr;
         }
