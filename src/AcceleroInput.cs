@@ -24,7 +24,7 @@ public class AcceleroInput : MonoBehaviour
         // tilt back into flat.
         var rotateQuaternion = Quaternion.FromToRotation(new Vector3(0, 0, -1), wantedDeadzone);
         // create identity matrix ... rotate our matrix to match up with down vec
-        var matrix = Matrix4x4.TRS(Vector3.zero, rotateQuaternion, new Vector3(1.0f, 1.0f, 1.0f));
+        var matrix = Matrix4x4.TRS(Vector3.zero, rotateQuaternion, Vector3.one);
         // get the inverse of the matrix
         calibrationMatrix = matrix.inverse;
         Debug.Log("calibarating");
@@ -37,8 +37,7 @@ public class AcceleroInput : MonoBehaviour
     // Fetch the accelerometer relative to calibration
     Vector3 getAccelerometer(Vector3 accelerator)
     {
-        var accel = calibrationMatrix.MultiplyVector(accelerator);
-        return accel;
+        return calibrationMatrix.MultiplyVector(accelerator);
     }
     void Start()
     {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 public class Flylay: MonoBehaviour {
 
@@ -12,14 +11,10 @@ public class Flylay: MonoBehaviour {
         
         void FixedUpdate ()
         {
-                Vector3 localAngularVelocity = transform.InverseTransformVector (rigidbody.angularVelocity);
-                Vector3 localVelocity = transform.InverseTransformVector (rigidbody.velocity);
-                Vector3 localVelocityDir = localVelocity.normalized;
                 // Only forward speed counts. Flying backwards gives negative speed and, without
                 // pitch input, the minimum lift.
                 float speed = Vector3.Dot (rigidbody.velocity, transform.forward);
                 float aoa = CrossInput.GetAxis("Pitch");
-                float turn = CrossInput.horizontal;
                 float lift = speed * 0.5f;
                 
                 // Increase lift/AoA

@@ -49,7 +49,7 @@ public class FuzeController : MonoBehaviour {
 	void OnGUI(){
 		if(target && lockedTexture){
 			if(Vector3.Dot(transform.forward, target.transform.position - transform.position) > 0){
-				Vector3 pos = Camera.main.GetComponent<Camera>().WorldToScreenPoint(target.transform.position);	
+				Vector3 pos = Camera.main.WorldToScreenPoint(target.transform.position);	
 				
 				Rect rt = new Rect(0,0,Screen.width,Screen.height);
 				

@@ -4,11 +4,6 @@ public class PInput  : MonoBehaviour {
 	
 	public bool ui;
 
-
-	public PInput()
-	{
-
-	}
 	// Use this for initialization
 	void Start () {
 		

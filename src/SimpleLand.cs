@@ -206,9 +206,7 @@ public class SimpleLand : MonoBehaviour
             Gizmos.color = Color.yellow;
             Gizmos.DrawSphere(transform.TransformPoint(com.localPosition + Vector3.up * 0.5f), 0.05f);
             // This repeats Stabilize's roll gap without easing and overwrites gfor.
-            var diff = Vector3.Cross(transform.up, Vector3.up);
-            var nfor = Vector3.Project(diff, transform.forward);
-            nfor = Vector3.up - transform.up;
+            var nfor = Vector3.up - transform.up;
             nfor = Vector3.Project(nfor, transform.right);
             gfor = nfor;
             Gizmos.DrawLine(transform.TransformPoint(com.localPosition + Vector3.up * 0.5f), transform.TransformPoint(com.localPosition + Vector3.up * 0.5f) + gfor);

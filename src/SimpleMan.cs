@@ -52,7 +52,6 @@ public class SimpleMan : MonoBehaviour {
 
 	void FixedUpdate(){
 		float v = CrossInput.horizontal;
-		rvel = rigid.velocity;
 		rvel = anim.velocity;
 		// Keeps the physics fall speed and adds -1 each step to press the character down.
 		rvel.y = rigid.velocity.y - 1;
@@ -66,12 +65,10 @@ public class SimpleMan : MonoBehaviour {
 			return;
 		}
 		float v = CrossInput.vertical;
-		float h = CrossInput.horizontal;
 
 		curranimhash = anim.GetCurrentAnimatorStateInfo(0).tagHash;
 
-		bool b =v!=0;
-		anim.SetBool("isMoving",b);
+		anim.SetBool("isMoving",v!=0);
 		anim.SetFloat("Speed",v);
 	}
 
