@@ -23,14 +23,14 @@ public class GCam : MonoBehaviour
         get {
             return m_Target;
         }
-        // The new target must carry CameraSettings and a Rigidbody, and offs must already be
-        // assigned in Start, or this setter throws.
+        // The new target must carry CameraSettings and a Rigidbody, and followOffset must already
+        // be assigned in Start, or this setter throws.
         set {
             m_Target = value;
             tarsettings = m_Target.GetComponent<CameraSettings>();
             targetRigidbody = m_Target.GetComponent<Rigidbody>();
             cam = this.GetComponentInChildren<Camera>().transform;
-            offs.localPosition = tarsettings.follow;
+            followOffset.localPosition = tarsettings.follow;
         }
     }
     public Transform m_Target;
@@ -40,9 +40,9 @@ public class GCam : MonoBehaviour
 
     public bool followunderwater;
     private Rigidbody targetRigidbody;
-    private  Transform offset;
+    private Transform leadOffset;
     private Transform cam;
-    private Transform offs;
+    private Transform followOffset;
     Vector3 defcampos;
     Quaternion defrot;
 
@@ -99,8 +99,8 @@ public class GCam : MonoBehaviour
     {
         // Expects child 0 to be the follow offset holder and its child 0 to be the smoothed lead
         // and side offset.
-        offset = transform.GetChild(0).GetChild(0);
-        offs = transform.GetChild(0);
+        leadOffset = transform.GetChild(0).GetChild(0);
+        followOffset = transform.GetChild(0);
 
         // if the target is null, try to find the player
         if (!m_Target)
@@ -120,7 +120,7 @@ public class GCam : MonoBehaviour
             // Height floor for the rig; it stays at -10 when the scene has no WaterLevel.
             waterHeight = FindObjectOfType<WaterLevel>().level;
         }
-        offs.localPosition = tarsettings.follow;
+        followOffset.localPosition = tarsettings.follow;
         GameManager.PlayerChanged += PlayerChanged;
     }
     void OnDestroy()
@@ -203,7 +203,7 @@ public class GCam : MonoBehaviour
         {
             currx = Mathf.SmoothDamp(currx, 0, ref velocurrx, 1);
         }
-        offset.localPosition = Vector3.forward * currz + Vector3.right * currx;
+        leadOffset.localPosition = Vector3.forward * currz + Vector3.right * currx;
         
         Vector3 targetForward = m_Target.forward;
 

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class ParkingSpot : MonoBehaviour {
     bool isparking;
-    float parking;
+    float parkingStart;
     Rigidbody tar;
     // Use this for initialization
     void Start () {
@@ -24,7 +24,7 @@ public class ParkingSpot : MonoBehaviour {
         else if(isparking)
         {
             // Fills at 0.3 per second, so parking completes after about 3.3 seconds inside.
-            float k = (Time.time - parking )*0.3f;
+            float k = (Time.time - parkingStart )*0.3f;
             ProgressSlider.defslider.SetValue(k);
             if (k>1)
             {
@@ -46,7 +46,7 @@ public class ParkingSpot : MonoBehaviour {
         ProgressSlider.defslider.SetText("Parking...");
         tar = other.GetComponentInParent<Rigidbody>();
         ProgressSlider.defslider.gameObject.SetActive(true);
-        parking = Time.time;
+        parkingStart = Time.time;
         isparking = true;
     }
     private void OnTriggerExit(Collider other)
